@@ -1,0 +1,7 @@
+/// <summary>
+/// When an animator state action should fire.
+/// </summary>
+public enum AnimatorActionType
+{
+OnStateEnter,OnStateExit,OnAnimationEnd
+}

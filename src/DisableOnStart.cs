@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no members, so adding it runs no code.
+/// </summary>
+public class DisableOnStart : MonoBehaviour
+{
+}
