@@ -26,7 +26,7 @@ public static class CALLATIXExtensions {
 	/// True when the first child renderer's center is on screen, in front of the camera, and the
 	/// first linecast hit has the same name as toCheck.
 	/// </summary>
-	public static bool IsInView(Camera origin, GameObject toCheck)
+	public static bool IsInView(this Camera origin, GameObject toCheck)
 	{
 		// Throws if toCheck has no Renderer in its children.
 		Vector3 pointOnScreen = origin.WorldToScreenPoint(toCheck.GetComponentInChildren<Renderer>().bounds.center);

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a scene manager.
+/// </summary>
+public interface IManager
+{
+}
