@@ -136,8 +136,12 @@ namespace UnityEngine
             foreach (var child in gameObject.transform.children.ToList()) Refresh(child.gameObject);
         }
 
-        internal static void Flush()
+        /// <summary>Runs a scene builder: Awake and OnEnable wait until it returns, as after a scene load.</summary>
+        public static void Build(Action build)
         {
+            building = true;
+            try { build(); }
+            finally { building = false; }
             foreach (var root in roots.ToList()) Refresh(root);
         }
 

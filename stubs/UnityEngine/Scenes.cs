@@ -41,10 +41,7 @@ namespace UnityEngine.SceneManagement
             foreach (var root in Engine.roots.Where(g => !g.keep).ToList()) Engine.DestroyNow(root);
             active = pending;
             pending = null;
-            Engine.building = true;
-            try { builders[active](); }
-            finally { Engine.building = false; }
-            Engine.Flush();
+            Engine.Build(builders[active]);
             if (loading != null) { loading.progress = 1; loading.isDone = true; loading = null; }
         }
 
