@@ -192,7 +192,7 @@ public static class Scenes
         var keys = Engine.Set(Node("Keys", canvas, typeof(SignsKeyboardUIHandler)).GetComponent<SignsKeyboardUIHandler>(),
             "spriteContainer", signs, "keysContainer", keyboard.transform, "blockTimer", Label("BlockTimer", keyboard.transform),
             "keyElementPrefab", Key("Key", prefabs), "undoPrefab", Key("Undo", prefabs));
-        On(Event<Sprite>(keys, "onElementClicked"), signs.InputSign, input.InputSign);
+        On(Event<Sprite>(keys, "onElementClicked"), input.InputSign, signs.InputSign);
         On(Event(keys, "onUndoClicked"), signs.RemoveLastSign, input.RemoveLastSign);
         On(Event<bool>(signs, "onCombinationResult"), gm.CheckCombinationResult, input.ClearFields);
         UnityEventTools.AddBoolPersistentListener(Event(signs, "onBadCombinationResult"), keys.SetKeysInteractState, false);
