@@ -29,15 +29,12 @@ namespace AppodealAds.Unity.Api
         public const int INTERSTITIAL = 1;
         public const int REWARDED_VIDEO = 2;
 
-        internal static IInterstitialAdListener InterstitialListener { get; private set; }
-        internal static IRewardedVideoAdListener RewardedVideoListener { get; private set; }
-
         public static void setTesting(bool testing) { }
         public static void disableLocationPermissionCheck() { }
         public static void initialize(string appKey, int adTypes) { }
         public static bool show(int adTypes) => false;
         public static bool isLoaded(int adTypes) => false;
-        public static void setInterstitialCallbacks(IInterstitialAdListener listener) => InterstitialListener = listener;
-        public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) => RewardedVideoListener = listener;
+        public static void setInterstitialCallbacks(IInterstitialAdListener listener) { }
+        public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) { }
     }
 }

@@ -67,7 +67,7 @@ namespace UnityEngine
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0;
             SceneManager.ResetState();
             Physics.ResetState();
-            PlayerPrefs.ResetState();
+            PlayerPrefs.DeleteAll();
             QualitySettings.ResetState();
             AudioListener.ResetState();
             Debug.ResetState();

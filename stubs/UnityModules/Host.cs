@@ -36,7 +36,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) => ints.TryGetValue(key, out int v) ? v : defaultValue;
         public static void SetInt(string key, int value) => ints[key] = value;
         public static void DeleteAll() => ints.Clear();
-        internal static void ResetState() => ints.Clear();
     }
 
     public enum RuntimePlatform { WindowsPlayer, LinuxPlayer }
