@@ -29,6 +29,8 @@ public static class Player
             if (g.GetComponent<Toggle>() is Toggle toggle) parts.Add(toggle.isOn ? "on" : "off");
             if (g.GetComponent<Slider>() is Slider slider) parts.Add(Number(slider.value) + "/" + Number(slider.maxValue));
             if (g.GetComponent<Image>() is Image image) parts.Add((image.sprite ? image.sprite.name : "image") + (image.fillAmount < 1 ? " fill " + Number(image.fillAmount) : ""));
+            if (g.GetComponent<Animator>() is Animator animator)
+                parts.AddRange(animator.parameters.Where(p => p.type == AnimatorControllerParameterType.Float).Select(p => p.name + "=" + Number(animator.GetFloat(p.name))));
             if (g.GetComponent<SpriteRenderer>() is SpriteRenderer sprite && sprite.enabled && sprite.sprite) parts.Add(sprite.sprite.name);
             if (parts.Count > 0) lines.Add(Name(g) + ": " + string.Join(" ", parts));
         }

@@ -19,6 +19,7 @@ public static class Scenes
     static DifficultiesInfo difficulties;
     static GallerySettings gallery;
     static StoryNotesSettings notes;
+    static RuntimeAnimatorController galleryAnimations;
 
     /// <summary>Creates the shared assets and registers "menu" and "game".</summary>
     public static void Register()
@@ -34,7 +35,8 @@ public static class Scenes
             new DifficultiesInfo.Description { difficulty = GameDifficulties.Hard, description = "Hard: exact order, double reward" },
         };
         gallery = ScriptableObject.CreateInstance<GallerySettings>();
-        Engine.Set(gallery, "galleryAnimator", new RuntimeAnimatorController { animationClips = Assets<AnimationClip>("scene", 3) });
+        galleryAnimations = new RuntimeAnimatorController { animationClips = Assets<AnimationClip>("scene", 3) };
+        Engine.Set(gallery, "galleryAnimator", galleryAnimations);
         gallery.SetCosts();
         notes = ScriptableObject.CreateInstance<StoryNotesSettings>();
         notes.notes = new[] { "The house was quiet until the first night came and the doors began to move.", "Nobody answers the phone.", "They only come closer when you look." }
@@ -55,8 +57,8 @@ public static class Scenes
         var menu = Engine.Set(Node("MenuManager", canvas, typeof(MenuManager)).GetComponent<MenuManager>(), "settings", Settings, "loadingScreen", loading);
 
         var listener = Node("AudioListener", canvas, typeof(AudioListenerHandler)).GetComponent<AudioListenerHandler>();
-        var shadows = Add<Toggle>("Shadows", canvas);
-        var sounds = Add<Toggle>("Sounds", canvas);
+        var shadows = Engine.Set(Add<Toggle>("Shadows", canvas), "m_IsOn", true);
+        var sounds = Engine.Set(Add<Toggle>("Sounds", canvas), "m_IsOn", true);
         On(shadows.onValueChanged, v => Settings.ShadowsOn = v, v => menu.ShadowsOn = v);
         On(sounds.onValueChanged, v => Settings.SoundsOn = v, v => listener.Volume = v);
         var settingsUI = Node("SettingsUI", canvas, typeof(GameSettingsUIHandler)).GetComponent<GameSettingsUIHandler>();
@@ -71,6 +73,7 @@ public static class Scenes
 
         var info = Engine.Set(Node("Difficulty", canvas, typeof(DifficultiesInfoUIHandler)).GetComponent<DifficultiesInfoUIHandler>(),
             "info", difficulties, "descriptionPanel", Label("Description", canvas));
+        On(Node("ResetDifficulty", canvas, typeof(StartEvent)).GetComponent<StartEvent>().onStart, Settings.ResetDifficulty);
         var warning = Label("HardWarning", canvas, "No mercy tonight").gameObject;
         var dependence = Engine.Set(info.gameObject.AddComponent<DifficultyDependenceHandler>(), "handleEvents",
             Enum.GetValues(typeof(GameDifficulties)).Cast<GameDifficulties>().Select(d => Dependence(d, warning, d == GameDifficulties.Hard)));
@@ -80,7 +83,7 @@ public static class Scenes
         {
             if (d == GameDifficulties.COUNT) continue;
             var toggle = Add<Toggle>(d.ToString(), canvas);
-            Engine.Set(toggle, "m_IsOn", d == Settings.difficulty);
+            Engine.Set(toggle, "m_IsOn", d == GameDifficulties.Joy);
             var handler = Engine.Set(toggle.gameObject.AddComponent<GameDifficultyUIHandler>(), "handleDifficulty", d);
             On(toggle.onValueChanged, handler.ToggleDifficulty, v => { if (v) toggles.Where(t => t != toggle).ToList().ForEach(t => t.isOn = false); });
             On(handler.OnRequestDiffiltyChange, Settings.SetDifficulty, info.SetDifficultyDescription, dependence.HandleDependencies);
@@ -90,21 +93,33 @@ public static class Scenes
         var money = Label("Money", canvas);
         Engine.Set(Node("MoneyUI", canvas, typeof(MoneyUIHandler)).GetComponent<MoneyUIHandler>(), "moneyFields", new[] { money }, "moneyImplementation", Data);
         var prefabs = Node("Prefabs", canvas).transform;
-        var galleryUI = Grid<GalleryUIHandler, GalleryGridUIElement>("Gallery", canvas, prefabs, "settings", gallery,
-            "previewColor", Add<RawImage>("GalleryPreview", canvas), "openedPreview", Color.white, "closedPreview", new Color(0.2f, 0.2f, 0.2f));
-        var storyUI = Grid<StoryUIHandler, StoryNotesGridUIElement>("Note", canvas, prefabs, "settings", notes,
-            "previewTextPlace", Label("NotePreview", canvas), "previewLockedText", "Locked note");
-        var reader = Node("NoteReader", canvas);
+        var galleryUI = Grid<GalleryUIHandler, GalleryGridUIElement>("Gallery", canvas, prefabs, gallery);
+        Engine.Set(galleryUI, "previewColor", Add<RawImage>("GalleryPreview", galleryUI.transform), "openedPreview", Color.white, "closedPreview", new Color(0.2f, 0.2f, 0.2f));
+        var viewer = Node("GalleryViewer", galleryUI.transform, typeof(Animator), typeof(AnimatorFloatSetter));
+        viewer.GetComponent<Animator>().runtimeAnimatorController = galleryAnimations;
+        var animation = Engine.Set(viewer.GetComponent<AnimatorFloatSetter>(), "floatName", "Animation", "animator", viewer.GetComponent<Animator>());
+        On(Event<int>(galleryUI, "onSelectItemID"), animation.SetFloat);
+        var view = ((GameObject)Engine.Get(galleryUI, "viewButton")).GetComponent<Button>().onClick;
+        UnityEventTools.AddBoolPersistentListener(view, viewer.SetActive, true);
+        On(view, galleryUI.RepeatSelectActions);
+        Button("GalleryClose", viewer.transform, () => viewer.SetActive(false));
+        viewer.SetActive(false);
+        var storyUI = Grid<StoryUIHandler, StoryNotesGridUIElement>("Note", canvas, prefabs, notes);
+        Engine.Set(storyUI, "previewTextPlace", Label("NotePreview", storyUI.transform), "previewLockedText", "Locked note");
+        var reader = Node("NoteReader", storyUI.transform);
         Engine.Set(storyUI, "storyTextPlace", Label("NoteText", reader.transform));
         Button("NoteClose", reader.transform, () => reader.SetActive(false));
         reader.SetActive(false);
+        storyUI.gameObject.SetActive(false);
+        Button("Gallery", canvas, () => galleryUI.gameObject.SetActive(true), () => storyUI.gameObject.SetActive(false));
+        Button("Notes", canvas, () => storyUI.gameObject.SetActive(true), () => galleryUI.gameObject.SetActive(false));
         UnityEventTools.AddBoolPersistentListener(((Button)Engine.Get(storyUI, "buyButton")).onClick, reader.SetActive, false);
         UnityEventTools.AddBoolPersistentListener(((GameObject)Engine.Get(storyUI, "viewButton")).GetComponent<Button>().onClick, reader.SetActive, true);
 
         var welcome = Label("Welcome", canvas, "Welcome! Here are 100 coins for the gallery.").gameObject;
         welcome.SetActive(false);
         var firstStart = Node("FirstStart", canvas, typeof(FirstStartEvents)).GetComponent<FirstStartEvents>();
-        On(Event(firstStart, "onFirstStart"), () => welcome.SetActive(true), () => Data.DeltaMoney(100), galleryUI.CheckMoney, storyUI.CheckMoney);
+        On(Event(firstStart, "onFirstStart"), () => welcome.SetActive(true), () => Data.DeltaMoney(100), galleryUI.CheckMoney);
         prefabs.gameObject.SetActive(false);
     }
 
@@ -115,22 +130,26 @@ public static class Scenes
         return e;
     }
 
-    /// <summary>A gallery-like panel: grid, template, buy and view buttons, cost text and its handler.</summary>
-    static THandler Grid<THandler, TElement>(string name, Transform canvas, Transform prefabs, params object[] fields)
+    /// <summary>
+    /// A gallery-like panel: its handler, grid, template, buy and view buttons and cost text; opening
+    /// the panel checks the money again.
+    /// </summary>
+    static THandler Grid<THandler, TElement>(string name, Transform canvas, Transform prefabs, ScriptableObject settings)
         where THandler : MonoBehaviour where TElement : MonoBehaviour
     {
         var ui = Node(name + "UI", canvas).AddComponent<THandler>();
+        var panel = ui.transform;
         var template = Node(name + "Item", prefabs, typeof(Image)).AddComponent<TElement>();
         Engine.Set(template, "statePlace", template.GetComponent<Image>(), "idPlace", Label(name + "Label", template.transform));
         UnityEventTools.AddObjectPersistentListener(template.gameObject.AddComponent<Button>().onClick,
             (UnityAction<TElement>)Delegate.CreateDelegate(typeof(UnityAction<TElement>), ui, "SelectGridElement"), template);
-        var buy = Button(name + "Buy", canvas);
-        var view = Button(name + "View", canvas).gameObject;
-        Engine.Set(ui, "gridElementPrefab", template, "gridElementsContainer", Node(name + "Grid", canvas).transform,
+        var buy = Button(name + "Buy", panel);
+        var view = Button(name + "View", panel).gameObject;
+        Engine.Set(ui, "settings", settings, "gridElementPrefab", template, "gridElementsContainer", Node(name + "Grid", panel).transform,
             "openedGridElement", new Sprite { name = "opened" }, "closedGridElement", new Sprite { name = "locked" },
-            "buyButton", buy, "viewButton", view, "currentElementCost", Label(name + "Cost", canvas), "moneyImplementation", Data);
-        Engine.Set(ui, fields);
+            "buyButton", buy, "viewButton", view, "currentElementCost", Label(name + "Cost", panel), "moneyImplementation", Data);
         On(Event(ui, "onAwakeEvent"), (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), ui, "CreateGrid"));
+        On(Event(ui.gameObject.AddComponent<EnableEvents>(), "onEnable"), (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), ui, "CheckMoney"));
         UnityEventTools.AddBoolPersistentListener(Event(ui, "onBuyElement"), buy.gameObject.SetActive, false);
         UnityEventTools.AddBoolPersistentListener(Event(ui, "onBuyElement"), view.SetActive, true);
         return ui;
@@ -220,7 +239,11 @@ public static class Scenes
         var interstitial = Node("Interstitial", world, typeof(InterstitialListener)).GetComponent<InterstitialListener>();
         var complete = Node("NightComplete", canvas, typeof(DisableOnStart));
         Label("Congratulations", complete.transform, "Night complete!");
-        Button("Next", complete.transform, gm.NextNight, () => complete.SetActive(false));
+        var next = Button("Next", complete.transform, gm.NextNight, () => complete.SetActive(false)).gameObject;
+        var lastNightMenu = Button("Menu", complete.transform, gm.LoadMenu).gameObject;
+        On(Event<bool>(nightCheck, "onNightCheck"), lastNightMenu.SetActive);
+        var notLastNightCheck = Engine.Set(nightCheck.gameObject.AddComponent<GameNightCheck>(), "isReversedBoolResult", true);
+        On(Event<bool>(notLastNightCheck, "onNightCheck"), next.SetActive);
         var doubleReward = Button("DoubleReward", complete.transform, rewarded.ShowAndSubscribe);
         UnityEventTools.AddBoolPersistentListener(doubleReward.onClick, doubleReward.gameObject.SetActive, false);
         On(Event<bool>(rewarded, "onVideoLoadAbility"), v => doubleReward.interactable = v);
@@ -274,7 +297,7 @@ public static class Scenes
 
         // The night loop.
         On(Event<GameDifficulties>(gm, "onSetDifficulty"), Settings.SetDifficulty, signs.SetCheckMode);
-        On(Event<int>(gm, "onSetNight"), ui.UpdateNightCounter, nightCheck.CheckNight, n => Settings.LastNight = n, n => gm.SetEnemies(), n => timer.SetTimerState(true));
+        On(Event<int>(gm, "onSetNight"), ui.UpdateNightCounter, nightCheck.CheckNight, notLastNightCheck.CheckNight, n => Settings.LastNight = n, n => gm.SetEnemies(), n => timer.SetTimerState(true));
         On(Event<int>(gm, "onSetReward"), ui.UpdateNightReward);
         On(Event<Enemy[]>(gm, "onSetEnemies"), gm.SetSignHandlers, nav.SetNewWalkableElements, seduce.SearchNewSeducersInArray);
         On(Event<SignEnemyHandler[]>(gm, "onSetEnemySigns"), signs.SetEnemySigns);

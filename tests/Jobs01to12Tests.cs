@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -55,6 +54,7 @@ public class Jobs01to12Tests : TestBase
         Menu();
         Assert.Contains("Shadows: on", Player.Screen());
         Assert.Contains("Sounds: off", Player.Screen());
+        Assert.Equal(0, AudioListener.volume);
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         Player.Toggle("Shadows");
         Assert.False(Scenes.Settings.ShadowsOn);
@@ -82,6 +82,14 @@ public class Jobs01to12Tests : TestBase
         Assert.Equal(GameDifficulties.Normal, Scenes.Settings.difficulty);
         Assert.Contains("Description: \"Normal: exact order", Player.Screen());
         Assert.False(Shows("HardWarning") || Shows("Hard: on"));
+        Player.Click("NewGame");
+        Engine.Run(0.5f);
+        Load("menu");
+        Assert.Single(Regex.Matches(Player.Screen(), ": on"));
+        Assert.True(Shows("Joy: on") && Shows("Description: \"Joy: any order"));
+        Player.Click("NewGame");
+        Engine.Run(0.5f);
+        Assert.Contains("Reward: \"+10\"", Player.Screen());
     }
 
     [Fact]
@@ -166,15 +174,16 @@ public class Jobs01to12Tests : TestBase
         Menu();
         var ui = Object.FindObjectOfType<GalleryUIHandler>();
         Assert.Equal("GalleryBuy is disabled", Player.Click("GalleryBuy"));
-        Scenes.Data.DeltaMoney(50);
+        Scenes.Data.DeltaMoney(100);
         Assert.Contains("GalleryBuy: [button, disabled]", Player.Screen());
         ui.CheckMoney();
         Assert.Contains("GalleryBuy: [button]", Player.Screen());
-        int id = -1;
-        ((UnityEvent<int>)Engine.Get(ui, "onSelectItemID")).AddListener(i => id = i);
-        Player.Click("GalleryItem", 3);
-        ui.RepeatSelectActions();
-        Assert.Equal(2, id);
+        Player.Click("GalleryItem", 2);
+        Player.Click("GalleryBuy");
+        Assert.Null(Player.Click("GalleryView"));
+        Assert.Contains("GalleryViewer: Animation=1", Player.Screen());
+        Player.Click("GalleryClose");
+        Assert.False(Shows("GalleryViewer"));
     }
 
     // Job 5
@@ -182,8 +191,18 @@ public class Jobs01to12Tests : TestBase
     public void Notes_LockedPreviewThenBuyingShowsCutPreviewAndFullText()
     {
         PlayerPrefs.SetInt("firstStartmenu", 1);
-        PlayerPrefs.SetInt("playerMoney", 150);
+        PlayerPrefs.SetInt("playerMoney", 100);
         Menu();
+        Player.Click("GalleryItem", 2);
+        Player.Click("GalleryBuy");
+        Assert.False(Shows("NotePreview"));
+        Player.Click("Notes");
+        Assert.Contains("NoteBuy: [button, disabled]", Player.Screen());
+        Assert.Equal("NoteBuy is disabled", Player.Click("NoteBuy"));
+        Assert.Contains("Money: \"0\"", Player.Screen());
+        Scenes.Data.DeltaMoney(150);
+        Player.Click("Gallery");
+        Player.Click("Notes");
         Assert.Contains("NotePreview: \"Locked note #1\"", Player.Screen());
         Player.Click("NoteBuy");
         Assert.Contains("NotePreview: \"The house was quiet until the ...\"", Player.Screen());
@@ -365,6 +384,11 @@ public class Jobs01to12Tests : TestBase
         Assert.Contains("Reward: \"+200\"", Player.Screen());
         Assert.Equal(2, Scenes.Settings.LastNight);
         Assert.Equal(3, Signs().Length);
+        for (int night = 2; night < 5; night++) Object.FindObjectOfType<GameManager>().NextNight();
+        Enter(Signs());
+        Assert.True(Shows("Night complete!") && !Shows("Next"));
+        Assert.Null(Player.Click("Menu"));
+        Assert.Equal("menu", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: rendering, assets, audio, animation and timeline components.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -76,19 +77,31 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        private Dictionary<string, object> parameters = new Dictionary<string, object>();
+        private Dictionary<string, object> values = new Dictionary<string, object>();
         private Quaternion root = Quaternion.identity;
         [SerializeField] private RuntimeAnimatorController m_Controller;
         public Quaternion rootRotation { get => root; set => root = value; }
         public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
         public string stateName { get; private set; }
 
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
+        /// <summary>The parameters set so far, in the order they were first set.</summary>
+        public AnimatorControllerParameter[] parameters => values.Select(p => new AnimatorControllerParameter
+            { name = p.Key, type = p.Value is float ? AnimatorControllerParameterType.Float : AnimatorControllerParameterType.Bool }).ToArray();
+
+        public void SetBool(string name, bool value) => values[name] = value;
+        public bool GetBool(string name) => values.TryGetValue(name, out object v) && v is bool b && b;
+        public void SetTrigger(string name) => values[name] = true;
+        public void SetFloat(string name, float value) => values[name] = value;
+        public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0;
         public void Play(string stateName) => this.stateName = stateName;
+    }
+
+    public enum AnimatorControllerParameterType { Float = 1, Bool = 4 }
+
+    public class AnimatorControllerParameter
+    {
+        public string name { get; set; }
+        public AnimatorControllerParameterType type { get; set; }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
