@@ -140,7 +140,7 @@ public class SeduceManager : MonoBehaviour
             
                 // The seducer that pushes the meter to the max is the one flagged, and the
                 // remaining seducers in the loop still add rate that frame.
-                if (Seduce >= settings.maxSeduce)
+                if (!IsSeduced && Seduce >= settings.maxSeduce)
                 {
                     IsSeduced = true;
                     activeSeducer.InSeducingProcess = true;

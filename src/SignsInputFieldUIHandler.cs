@@ -27,6 +27,7 @@ public class SignsInputFieldUIHandler : Sirenix.OdinInspector.SerializedMonoBeha
     [SerializeField] private OnEndCombinationEffects onEndCombinationEffects;
     
     private SignUIHandler lastFill;
+    private Sequence mainSequence;
     private List<SignUIHandler> inputFields = new List<SignUIHandler>();
     // Start is called before the first frame update
     void Start()
@@ -69,7 +70,9 @@ public class SignsInputFieldUIHandler : Sirenix.OdinInspector.SerializedMonoBeha
         }
 
         lastFill = emptyField;
-        // Kills a fade still running on this slot so it cannot hide the new sign.
+        // Finishes a clear still running (a slot's kill does not reach the tweens nested in it) and
+        // kills a fade still running on this slot, so neither can hide the new sign.
+        mainSequence?.Complete();
         emptyField.spritePlace.DOKill();
         emptyField.spritePlace.sprite = sign;
         emptyField.spritePlace.gameObject.SetActive(true);
@@ -105,7 +108,7 @@ public class SignsInputFieldUIHandler : Sirenix.OdinInspector.SerializedMonoBeha
     public void ClearFields(bool isWin)
     {
         // All slots fade at once; the result event fires after the whole sequence.
-        Sequence mainSequence = DOTween.Sequence();
+        mainSequence = DOTween.Sequence();
 
         foreach (var field in inputFields)
         {

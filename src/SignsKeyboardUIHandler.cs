@@ -77,8 +77,9 @@ public class SignsKeyboardUIHandler : Sirenix.OdinInspector.SerializedMonoBehavi
         }
         if (!isInteractable)
         {
-            // Blocking again without unblocking first starts a second countdown while the first
-            // keeps running.
+            // Blocking again without unblocking first restarts the countdown.
+            if (keyBlocker != null)
+                StopCoroutine(keyBlocker);
             keyBlocker = StartCoroutine(KeyBlockerDelay(keysBlockTime));
         }
     }

@@ -149,8 +149,7 @@ public class SignsManager : SerializedMonoBehaviour, ISigns
     }
 
     /// <summary>
-    /// Normal and Hard enable error handling, and this flag is never reset, so returning to an
-    /// easier difficulty keeps it on.
+    /// Normal and Hard enable error handling; Joy and Easy turn it off again.
     /// </summary>
     public void SetCheckMode(GameDifficulties dif)
     {
@@ -159,6 +158,7 @@ public class SignsManager : SerializedMonoBehaviour, ISigns
             case GameDifficulties.Joy:
             case GameDifficulties.Easy:
                 inputCheckMode = CheckMode.Flexible;
+                handleErrors = false;
                 break;
             
             case GameDifficulties.Normal:

@@ -334,7 +334,13 @@ public class Jobs01to12Tests : TestBase
     public void Signs_EasyAcceptsAnyOrder()
     {
         Game(GameDifficulties.Easy);
-        Enter(Signs().Reverse());
+        var signs = Signs();
+        int wrong = Enumerable.Range(1, 6).First(k => !signs.Contains(k));
+        Enter(new[] { wrong, wrong, wrong, signs[2] });
+        Engine.Run(1);
+        Assert.Contains("SlotSign: sign" + signs[2], Player.Screen());
+        Rgb(Color.white, Slot(0).color);
+        Enter(signs.Take(2));
         Assert.True(Shows("Night complete!"));
     }
 

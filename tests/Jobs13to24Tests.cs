@@ -108,6 +108,20 @@ public class Jobs13to24Tests : TestBase
     }
 
     [Fact]
+    public void Seduce_OnlyTheSeducerThatFillsTheMeterIsFlaggedAndSeducedFiresOnce()
+    {
+        var (manager, ghost, _) = SeduceScene(0);
+        var slow = Add<SeducingObject>("Slow", typeof(Enemy), typeof(BoxCollider), typeof(Renderer));
+        slow.transform.position = new Vector3(2, 0, 10);
+        slow.settings = Asset<SeducingObjectSettings>("seduceIncrementer", 1f);
+        manager.SetNewSeducers(new[] { ghost, slow });
+        On(manager, "onSeduced", Log("seduced"));
+        Engine.Run(2.1f);
+        Assert.Equal("seduced", log.Single());
+        Assert.Equal((true, false), (ghost.InSeducingProcess, slow.InSeducingProcess));
+    }
+
+    [Fact]
     public void Seduce_DrainsWhenHiddenBehindAColliderOffScreenOrBehindAndTweensToAValue()
     {
         var (manager, ghost, _) = SeduceScene(0);

@@ -178,6 +178,8 @@ namespace DG.Tweening
             });
         }
 
+        public static void Complete(this Tween t) => t.SetTime(t.duration);
+
         public static int DOKill(this Component target) => DOTween.ForTarget(target, false);
         public static int DOComplete(this Component target) => DOTween.ForTarget(target, true);
     }
