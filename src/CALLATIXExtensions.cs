@@ -43,8 +43,6 @@ public static class CALLATIXExtensions {
 		}
 
 		RaycastHit hit;
-		Vector3 heading = toCheck.transform.position - origin.transform.position;
-		Vector3 direction = heading.normalized;
 
 		if (Physics.Linecast(origin.transform.position, toCheck.GetComponentInChildren<Renderer>().bounds.center, out hit))
 		{

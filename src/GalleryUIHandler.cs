@@ -127,7 +127,6 @@ public class GalleryUIHandler : SerializedMonoBehaviour
     {
         // Expects a prior selection; CurrentID starts at -1 until SelectGridElement runs.
         var elementData = settings.animationCosts.Get(CurrentID).Value;
-        bool isOpened = elementData.IsOpened;
         int elementCost = elementData.cost;        
         buyButton.interactable = elementCost <= moneyImplementation.Money;
     }

@@ -34,7 +34,7 @@ public class StoryNotesSettings : SerializedScriptableObject {
 		{
 			get
 			{
-				return PlayerPrefsElite.GetBoolean(prefsKey); ;
+				return PlayerPrefsElite.GetBoolean(prefsKey);
 			}
 			set
 			{

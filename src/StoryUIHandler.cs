@@ -144,9 +144,7 @@ public class StoryUIHandler : SerializedMonoBehaviour
     /// </summary>
     public void CheckMoney()
     {
-        int currentElementData = CurrentID;
-        StoryNotesSettings.StoryNoteElementData elementData = settings.notes[currentElementData];
-        bool isOpened = elementData.IsOpened;
+        StoryNotesSettings.StoryNoteElementData elementData = settings.notes[CurrentID];
         int elementCost = elementData.cost;
         buyButton.interactable = elementCost <= moneyImplementation.Money;
     }
