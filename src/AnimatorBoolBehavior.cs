@@ -28,7 +28,7 @@ public class AnimatorBoolBehavior : StateMachineBehaviour
             if (useRandom)
             {
                 // Random.Range with ints excludes the max, so this is a 50/50 pick from 0 or 1.
-                animator.SetBool(boolName, Random.Range(0, 2) == 1 ? true : false);
+                animator.SetBool(boolName, Random.Range(0, 2) == 1);
             }
             else
             {
@@ -49,7 +49,7 @@ public class AnimatorBoolBehavior : StateMachineBehaviour
             {
                 if (useRandom)
                 {
-                    animator.SetBool(boolName, Random.Range(0, 2) == 1 ? true : false);
+                    animator.SetBool(boolName, Random.Range(0, 2) == 1);
                 }
                 else
                 {
@@ -68,7 +68,7 @@ public class AnimatorBoolBehavior : StateMachineBehaviour
         {
             if (useRandom)
             {
-                animator.SetBool(boolName, Random.Range(0, 2) == 1 ? true : false);
+                animator.SetBool(boolName, Random.Range(0, 2) == 1);
             }
             else
             {

@@ -18,6 +18,6 @@ public class AnimatorBoolSetter : MonoBehaviour
     public void SetBoolRandomly()
     {
         // An even coin flip, since the int range excludes the upper bound 2.
-        animator.SetBool(boolName, Random.Range(0, 2) == 1 ? true: false);
+        animator.SetBool(boolName, Random.Range(0, 2) == 1);
     }
 }

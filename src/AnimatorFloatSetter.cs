@@ -20,6 +20,6 @@ public class AnimatorFloatSetter : MonoBehaviour
     /// </summary>
     public void SetFloat(int newValue)
     {
-        animator.SetFloat(floatName, (float)newValue);
+        animator.SetFloat(floatName, newValue);
     }
 }

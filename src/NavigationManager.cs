@@ -75,9 +75,9 @@ public class NavigationManager : MonoBehaviour, IManager, INavigator
 
         // Walkers also take the warp point as their current target so the next way is picked from
         // it.
-        if(obj is IWalkable)
+        if(obj is IWalkable walkable)
         {
-            (obj as IWalkable).CurrentTarget = newPoint;
+            walkable.CurrentTarget = newPoint;
         }
     }
 

@@ -83,7 +83,7 @@ public class StoryUIHandler : SerializedMonoBehaviour
     {
         foreach(StoryNotesSettings.StoryNoteElementData data in settings.notes)
         {
-            StoryNotesGridUIElement newGM = Instantiate(gridElementPrefab, gridElementsContainer) as StoryNotesGridUIElement;
+            StoryNotesGridUIElement newGM = Instantiate(gridElementPrefab, gridElementsContainer);
             newGM.ID = data.id;
             newGM.statePlace.sprite = data.IsOpened ? openedGridElement : closedGridElement;
         }
