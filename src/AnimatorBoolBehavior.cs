@@ -39,11 +39,11 @@ public class AnimatorBoolBehavior : StateMachineBehaviour
 
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        var scale = stateInfo.normalizedTime;
+        var normalizedTime = stateInfo.normalizedTime;
 
         // Normalized time reaches 1 at the end of the first loop and keeps growing, so the flag
         // stops the action repeating on later loops.
-        if (scale >= 1.0f)
+        if (normalizedTime >= 1.0f)
         {
             if (actionTime == AnimatorActionType.OnAnimationEnd && !animationEndedOnce)
             {

@@ -23,11 +23,11 @@ public class AnimatorTriggerRequestBehavior : StateMachineBehaviour
 
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        var scale = stateInfo.normalizedTime;
+        var normalizedTime = stateInfo.normalizedTime;
 
         // Fires at most once per entry even on looping clips, because the flag stays set until the
         // next OnStateEnter.
-        if (scale >= 1.0f)
+        if (normalizedTime >= 1.0f)
         {
             if (actionTime == AnimatorActionType.OnAnimationEnd && !animationEndedOnce)
             {

@@ -19,13 +19,13 @@ public class MoneyUIHandler : SerializedMonoBehaviour
     /// getting money updates.
     /// </summary>
     private void OnEnable() {
-        moneyImplementation.OnMoneyChanged += SetMoneyFileds;
+        moneyImplementation.OnMoneyChanged += SetMoneyFields;
     }
     private void OnDisable() {
-        moneyImplementation.OnMoneyChanged -= SetMoneyFileds;
+        moneyImplementation.OnMoneyChanged -= SetMoneyFields;
     }
 
-    private void SetMoneyFileds(int money)
+    private void SetMoneyFields(int money)
     {
         foreach (Text field in moneyFields)
         {
@@ -41,6 +41,6 @@ public class MoneyUIHandler : SerializedMonoBehaviour
     void Start()
     {
         // Shows the current balance at once, since the event only fires on later changes.
-        SetMoneyFileds(moneyImplementation.Money);
+        SetMoneyFields(moneyImplementation.Money);
     }
 }

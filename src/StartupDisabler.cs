@@ -8,11 +8,11 @@ public class StartupDisabler : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        DisableOnStart[] allDtes = FindObjectsOfType<DisableOnStart>();
+        DisableOnStart[] disablers = FindObjectsOfType<DisableOnStart>();
 
-        foreach (DisableOnStart dte in allDtes)
+        foreach (DisableOnStart disabler in disablers)
         {
-            dte.gameObject.SetActive(false);
+            disabler.gameObject.SetActive(false);
         }
     }
 

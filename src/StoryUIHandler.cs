@@ -83,9 +83,9 @@ public class StoryUIHandler : SerializedMonoBehaviour
     {
         foreach(StoryNotesSettings.StoryNoteElementData data in settings.notes)
         {
-            StoryNotesGridUIElement newGM = Instantiate(gridElementPrefab, gridElementsContainer);
-            newGM.ID = data.id;
-            newGM.statePlace.sprite = data.IsOpened ? openedGridElement : closedGridElement;
+            StoryNotesGridUIElement newElement = Instantiate(gridElementPrefab, gridElementsContainer);
+            newElement.ID = data.id;
+            newElement.statePlace.sprite = data.IsOpened ? openedGridElement : closedGridElement;
         }
         // The prefab instance is destroyed after cloning, so CreateGrid can run only once.
         Destroy(gridElementPrefab.gameObject);
