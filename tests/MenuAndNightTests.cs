@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class Jobs01to12Tests : TestBase
+public class MenuAndNightTests : TestBase
 {
     static void Menu()
     {
@@ -46,7 +46,6 @@ public class Jobs01to12Tests : TestBase
 
     static void Rgb(Color expected, Color actual) => Assert.True(expected.r == actual.r && expected.g == actual.g && expected.b == actual.b, actual.ToString());
 
-    // Job 1
     [Fact]
     public void Settings_TogglesShowSavedValuesAndFlipsSaveQualityAndVolume()
     {
@@ -68,7 +67,6 @@ public class Jobs01to12Tests : TestBase
         Assert.Equal(1, AudioListener.volume);
     }
 
-    // Job 2
     [Fact]
     public void Difficulty_ToggleOnSetsDifficultyDescriptionAndDependence()
     {
@@ -103,7 +101,6 @@ public class Jobs01to12Tests : TestBase
         Assert.Contains("Description: \"Easy:", Player.Screen());
     }
 
-    // Job 3
     [Fact]
     public void NewGame_SavesNightOneAndDifficultyAndLoadsGameWithLoadingBar()
     {
@@ -146,7 +143,6 @@ public class Jobs01to12Tests : TestBase
         Assert.True(quit);
     }
 
-    // Job 4
     [Fact]
     public void Gallery_GridSelectsFirstAndBuyingOpensSavesAndTakesCost()
     {
@@ -186,7 +182,6 @@ public class Jobs01to12Tests : TestBase
         Assert.False(Shows("GalleryViewer"));
     }
 
-    // Job 5
     [Fact]
     public void Notes_LockedPreviewThenBuyingShowsCutPreviewAndFullText()
     {
@@ -219,7 +214,6 @@ public class Jobs01to12Tests : TestBase
         Assert.Contains("NotePreview: \"The house was quiet until the ...\"", Player.Screen());
     }
 
-    // Job 6
     [Fact]
     public void Money_SavedBalanceShownAndDeltaUpdatesEveryTextAndPrefs()
     {
@@ -235,7 +229,6 @@ public class Jobs01to12Tests : TestBase
         Assert.Contains("Money: \"115\"", Player.Screen());
     }
 
-    // Job 7
     [Fact]
     public void FirstStart_WelcomeAndCoinsOnlyOnTheMenusFirstStart()
     {
@@ -247,7 +240,6 @@ public class Jobs01to12Tests : TestBase
         Assert.Contains("Money: \"100\"", Player.Screen());
     }
 
-    // Job 8
     [Fact]
     public void Link_SiteOpensItsAddress()
     {
@@ -260,7 +252,6 @@ public class Jobs01to12Tests : TestBase
         Assert.Contains("Open URL: https://example.com/night-game", log.ToString());
     }
 
-    // Job 9
     [Fact]
     public void NightStart_ReleaseBuildResumesSavedNightAndDifficulty()
     {
@@ -291,7 +282,6 @@ public class Jobs01to12Tests : TestBase
         }
     }
 
-    // Job 10
     [Fact]
     public void Enemies_EachNightTakesItsSetsPutsLastAwayAndHandsThemOn()
     {
@@ -309,7 +299,6 @@ public class Jobs01to12Tests : TestBase
         Assert.Equal(4, ((System.Collections.IList)Engine.Get(Object.FindObjectOfType<NavigationManager>(), "walkableElements")).Count);
     }
 
-    // Job 11
     [Fact]
     public void Signs_KeysFillAndUndoSlotsAndTheRightOrderWins()
     {
@@ -375,7 +364,6 @@ public class Jobs01to12Tests : TestBase
         Assert.Equal(new[] { "sign1", "sign2", "sign3" }, Enumerable.Range(0, 3).Select(i => Slot(i).sprite.name));
     }
 
-    // Job 12
     [Fact]
     public void NightEnd_RightCombinationPaysRewardAndNextStartsTheNextNight()
     {

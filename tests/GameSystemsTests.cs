@@ -9,7 +9,7 @@ using UnityEngine.Playables;
 using UnityEngine.UI;
 using Xunit;
 
-public class Jobs13to24Tests : TestBase
+public class GameSystemsTests : TestBase
 {
     readonly List<string> log = new List<string>();
 
