@@ -113,7 +113,7 @@ public class GameSystemsTests : TestBase
         var (manager, ghost, _) = SeduceScene(0);
         var slow = Add<SeducingObject>("Slow", typeof(Enemy), typeof(BoxCollider), typeof(Renderer));
         slow.transform.position = new Vector3(2, 0, 10);
-        slow.settings = Asset<SeducingObjectSettings>("seduceIncrementer", 1f);
+        slow.settings = Asset<SeducingObjectSettings>("seduceIncrementer", 1f, "screamerChanceIncrementer", 0f);
         manager.SetNewSeducers(new[] { ghost, slow });
         On(manager, "onSeduced", Log("seduced"));
         Engine.Run(2.1f);
